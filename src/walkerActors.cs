@@ -163,11 +163,11 @@ public class walkerActors : MonoBehaviour {
 			Vector3 t_lerp_pos = Vector3.Lerp(m_nodes[t_start].transform.position, m_nodes[t_start].GetLinks()[t_target].transform.position, t_rand_pos);
 			// Scatters the spawn point sideways by up to the path width, interpolated along the
 			// segment.
-			t_lerp_pos += new Vector3(Random.Range(-1f,1f), 0f, Random.Range(-1f,1f)) * Mathf.Lerp(m_nodes[t_start].m_pathWidth, m_nodes[t_start].GetLinks()[t_target].m_pathWidth, t_rand_pos);
+			t_lerp_pos += new Vector3(Random.Range(-1f,1f), 0f, Random.Range(-1f,1f)) * Mathf.Lerp(m_nodes[t_start].m_pathWidth, ((cityWalkerNode) m_nodes[t_start].GetLinks()[t_target]).m_pathWidth, t_rand_pos);
 
 			walker_t t_actor = new walker_t ();
 			t_actor.start = m_nodes[t_start];
-			t_actor.target = m_nodes[t_start].GetLinks()[t_target];
+			t_actor.target = (cityWalkerNode) m_nodes[t_start].GetLinks()[t_target];
 			t_actor.goal = m_nodes[t_start].GetLinks()[t_target].transform.position + 
 				new Vector3(Random.Range(-1f,1f), 0f, Random.Range(-1f,1f)) * t_actor.target.m_pathWidth;
 			t_actor.position = t_lerp_pos;
@@ -255,7 +255,7 @@ public class walkerActors : MonoBehaviour {
 					t_select++;
 				}
 
-				t_actor.target = t_actor.start.GetLinks()[t_select];
+				t_actor.target = (cityWalkerNode) t_actor.start.GetLinks()[t_select];
 				t_actor.goal = t_actor.target.transform.position + 
 					new Vector3(Random.Range(-1f,1f), 0f, Random.Range(-1f,1f)) * t_actor.target.m_pathWidth;
 			}
