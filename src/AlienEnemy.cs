@@ -458,7 +458,6 @@ public class AlienEnemy : MonoBehaviour {
 		m_nextNode = null;
 	}
 	private void PatrolUpdate() {
-		bool forcedSelect = false;
 		if (m_nextNode == null) {
 			List<NodeBase> walkerNodes = m_nodeSystem.WalkerNodes;
 			// Assumes WalkerNodes is not empty. On first selection the nearest node with links is
@@ -477,7 +476,6 @@ public class AlienEnemy : MonoBehaviour {
 			} else {
 				return;
 			}
-			forcedSelect = true;
 		}
 		
 		Vector3 deltaPosition = m_nextNode.GetPathPosition() - transform.position;
@@ -489,7 +487,7 @@ public class AlienEnemy : MonoBehaviour {
 		if (deltaPosition.magnitude < 1.0f) {
 			nextNodeFound = true;
 		}
-		if (nextNodeFound || forcedSelect) {
+		if (nextNodeFound) {
 			List<NodeBase> selectedLinks = new List<NodeBase>();
 			selectedLinks.AddRange(m_nextNode.GetLinks());
 			float maxWeight = m_nextNode.GetMaxWeight();
