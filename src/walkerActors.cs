@@ -394,6 +394,7 @@ public class walkerActors : MonoBehaviour {
 			} else {
 				if(t_actor.dead && distance > 200f*200f) {
 					t_actor.dead = false;
+					m_walkers[i] = t_actor;
 				}
 				//disable
 				if(t_actor.active) {
