@@ -64,4 +64,22 @@ public class CrowdTests : Level
 		Assert.Equal( far.Count, m_crowd.GetWalkerCountNearCamera( 100 ) );
 		Assert.Equal( far.Count, Visuals( true ).Count );
 	}
+
+	[Fact]
+	public void AKilledWalkerStaysHiddenUntilFarAway()
+	{
+		Run( 0.1f );
+		GameObject victim = Visuals( true )[ 0 ];
+		int alive = m_crowd.GetWalkerCountNearCamera( 100 );
+		m_crowd.KillWalker( victim );
+		Run( 0.1f );
+		Assert.False( victim.activeSelf );
+		Assert.Equal( alive - 1, m_crowd.GetWalkerCountNearCamera( 100 ) );
+		m_camera.parent.position = new Vector3( 1520, 5, 0 );
+		Run( 0.1f );
+		m_camera.parent.position = new Vector3( 20, 5, 0 );
+		Run( 0.1f );
+		Assert.True( victim.activeSelf );
+		Assert.Equal( alive, m_crowd.GetWalkerCountNearCamera( 100 ) );
+	}
 }

@@ -45,4 +45,21 @@ public class WaypointTests : Level
 		Assert.InRange( picks[ b ], 700, 900 );
 		Assert.InRange( picks[ c ], 500, 700 );
 	}
+
+	[Fact]
+	public void RandomNodeNeverRunsPastTheLastNode()
+	{
+		NodeSystem nodeSystem = Make( "Nodesys" ).AddComponent< NodeSystem >();
+		List< NodeBase > list = new List< NodeBase >();
+		for( int i = 0; i < 3; ++i )
+			list.Add( Make( "node" ).AddComponent< NodeBase >() );
+		int last = 0;
+		for( int i = 0; i < 1000; ++i )
+		{
+			Assert.Same( list[ 0 ], nodeSystem.GetRandomNode( ref list, 0 ) );
+			// A total above the summed weights falls back to the last node.
+			last += nodeSystem.GetRandomNode( ref list, 30 ) == list[ 2 ] ? 1 : 0;
+		}
+		Assert.InRange( last, 900, 960 );
+	}
 }
