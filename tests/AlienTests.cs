@@ -27,8 +27,9 @@ public class AlienTests : Level
 	public void SuspicionRisesNearAPlayerAndFallsWhenItHides()
 	{
 		AlienEnemy enemy = Alien( m_holder, 0, 0 );
-		GameObject sniper = Player( "PlayerSniper", 0, 8, 180 );
-		Player( "PlayerSpotter", 0, -300, 0 );
+		// The other tests' targets are snipers; here the spotter is the near one.
+		GameObject spotter = Player( "PlayerSpotter", 0, 8, 180 );
+		Player( "PlayerSniper", 0, -300, 0 );
 		Run( 0.5f );
 		Assert.InRange( enemy.ThinkSuspicion, 0.01f, 0.99f );
 		// Below 1 the head sweeps its search pattern: yaw 20 degrees a second to the left first.
@@ -46,13 +47,13 @@ public class AlienTests : Level
 		Assert.Equal( 1, soundsAtOne );
 		Assert.Equal( 2, Sounds( head ) );
 		// From 1 the head tracks the player's middle.
-		Vector3 toPlayer = ( sniper.transform.position + new Vector3( 0, 3, 0 ) - head.position ).normalized;
+		Vector3 toPlayer = ( spotter.transform.position + new Vector3( 0, 3, 0 ) - head.position ).normalized;
 		Assert.True( Vector3.Dot( enemy.LookAt.direction, toPlayer ) > 0.999f );
 
 		// Far away behind a wall, facing away, the player is forgotten at 1 a second.
 		Box( new Vector3( 0, 5, 20 ), new Vector3( 20, 30, 1 ) );
-		sniper.transform.position = new Vector3( 0, 0, 40 );
-		sniper.transform.rotation = Quaternion.identity;
+		spotter.transform.position = new Vector3( 0, 0, 40 );
+		spotter.transform.rotation = Quaternion.identity;
 		float before = enemy.ThinkSuspicion;
 		Run( 0.5f );
 		Assert.Equal( before - 0.5f, enemy.ThinkSuspicion, 1 );
