@@ -10,10 +10,7 @@ public class CameraTests : Level
 		Transform nodes = Tagged( "Nodesys", "Nodesys" ).transform;
 		Walker( nodes, 0, 0 );
 		Walker( nodes, 100, 0 );
-		GameObject walker = Host.Prefab();
-		walker.AddComponent< BoxCollider >();
-		Tagged( "Citysys", "Citysys" ).AddComponent< walkerActors >().m_walkerPrefab = walker;
-		Tagged( "camera", "MainCamera", Make( "player", null, 5000, 0, 5000 ).transform );
+		Crowd( out _ );
 		Camera camera = Make( "overview" ).AddComponent< Camera >();
 		camera.gameObject.AddComponent< worldCameraPanner >();
 

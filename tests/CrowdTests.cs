@@ -18,14 +18,8 @@ public class CrowdTests : Level
 		Transform far = Make( "far", nodes ).transform;
 		Walker( far, 1500, 0, 2.5f );
 		Walker( far, 1540, 0, 2.5f );
-		GameObject walker = Host.Prefab();
-		walker.AddComponent< BoxCollider >();
-		GameObject city = Tagged( "Citysys", "Citysys" );
-		m_crowd = city.AddComponent< walkerActors >();
-		m_crowd.m_walkerPrefab = walker;
-		GameObject player = Make( "player", null, 20, 5, 0 );
-		m_camera = Tagged( "camera", "MainCamera", player.transform ).transform;
-		Make( "Rifle", player.transform ).AddComponent< PlayerSniper_Rifle >();
+		m_crowd = Crowd( out m_camera, 20, 5, 0 );
+		Make( "Rifle", m_camera.parent ).AddComponent< PlayerSniper_Rifle >();
 		Run( 1 );
 	}
 

@@ -18,10 +18,7 @@ public class GizmoTests : Level
 		cityWalkerNode a = Walker( sys.transform, 0, 0, 3 ), b = Walker( sys.transform, 50, 0, 4 );
 		Make( "enemyNode", sys.transform, 0, 5, 30 ).AddComponent< enemyPathNode >();
 		ladderBehavior ladder = Make( "ladder", null, 5, 0, 0 ).AddComponent< ladderBehavior >();
-		GameObject walker = Host.Prefab();
-		walker.AddComponent< BoxCollider >();
-		Tagged( "Citysys", "Citysys" ).AddComponent< walkerActors >().m_walkerPrefab = walker;
-		Tagged( "camera", "MainCamera", Make( "player", null, 5000, 0, 5000 ).transform );
+		Crowd( out _ );
 		AlienEnemy alien = Alien( null, 300, 300 );
 		Host.Step( 0.1f );
 		Host.Step( 0.1f );

@@ -48,6 +48,17 @@ public abstract class Level
 		return n;
 	}
 
+	// The Citysys crowd with its walker prefab, and a MainCamera under a player at the given place.
+	protected static walkerActors Crowd( out Transform camera, float x = 5000, float y = 0, float z = 5000 )
+	{
+		GameObject walker = Host.Prefab();
+		walker.AddComponent< BoxCollider >();
+		walkerActors crowd = Tagged( "Citysys", "Citysys" ).AddComponent< walkerActors >();
+		crowd.m_walkerPrefab = walker;
+		camera = Tagged( "camera", "MainCamera", Make( "player", null, x, y, z ).transform ).transform;
+		return crowd;
+	}
+
 	protected static GameObject Tagged( string name, string tag, Transform parent = null )
 	{
 		GameObject go = Make( name, parent );
