@@ -458,6 +458,7 @@ public class AlienEnemy : MonoBehaviour {
 		m_nextNode = null;
 	}
 	private void PatrolUpdate() {
+		bool forcedSelect = false;
 		if (m_nextNode == null) {
 			List<NodeBase> walkerNodes = m_nodeSystem.WalkerNodes;
 			// Assumes WalkerNodes is not empty. On first selection the nearest node with links is
@@ -476,6 +477,7 @@ public class AlienEnemy : MonoBehaviour {
 			} else {
 				return;
 			}
+			forcedSelect = true;
 		}
 		
 		Vector3 deltaPosition = m_nextNode.GetPathPosition() - transform.position;
@@ -487,7 +489,7 @@ public class AlienEnemy : MonoBehaviour {
 		if (deltaPosition.magnitude < 1.0f) {
 			nextNodeFound = true;
 		}
-		if (nextNodeFound) {
+		if (nextNodeFound || forcedSelect) {
 			List<NodeBase> selectedLinks = new List<NodeBase>();
 			selectedLinks.AddRange(m_nextNode.GetLinks());
 			float maxWeight = m_nextNode.GetMaxWeight();

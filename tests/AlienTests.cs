@@ -175,7 +175,7 @@ public class AlienTests : Level
 	}
 
 	[Fact]
-	public void PatrolWalksToTheNearestNodeAndOnWithoutTurningBack()
+	public void PatrolHeadsFromTheNearestNodeToOneOfItsLinksAndOnWithoutTurningBack()
 	{
 		Transform nodes = GameObject.FindWithTag( "Nodesys" ).transform;
 		List< cityWalkerNode > ring = new List< cityWalkerNode >();
@@ -183,9 +183,12 @@ public class AlienTests : Level
 			ring.Add( Walker( nodes, 20 * Mathf.Cos( i * 72 * Mathf.Deg2Rad ), 20 * Mathf.Sin( i * 72 * Mathf.Deg2Rad ) ) );
 		AlienEnemy enemy = Alien( m_holder, 40, 0 ), guard = Alien( m_holder, -40, -40 );
 		enemy.m_isPatrolling = guard.m_isPatrolling = guard.m_borderPatrol = true;
+		// The first frame takes ring[ 0 ] as the start and picks one of its links to head for.
+		Host.Step( 1.0f / 30.0f );
+		Vector3 first = enemy.transform.position;
 		Run( 1 );
-		Assert.Equal( 33, enemy.transform.position.x, 2 );
-		Assert.Equal( -1, enemy.transform.forward.x, 3 );
+		Vector3 heading = enemy.transform.position - first;
+		Assert.Equal( 7, heading.magnitude, 2 );
 
 		List< int > visits = new List< int >();
 		for( int f = 0; f < 1200; ++f )
@@ -195,7 +198,9 @@ public class AlienTests : Level
 			if( at >= 0 && ( visits.Count == 0 || visits[ visits.Count - 1 ] != at ) )
 				visits.Add( at );
 		}
-		Assert.Equal( 0, visits[ 0 ] );
+		Assert.NotEqual( 0, visits[ 0 ] );
+		Assert.Contains( ring[ visits[ 0 ] ], ring[ 0 ].GetLinks() );
+		Assert.True( Vector3.Dot( heading.normalized, ( ring[ visits[ 0 ] ].GetPathPosition() - first ).normalized ) > 0.999f );
 		Assert.InRange( visits.Count, 6, 20 );
 		for( int i = 2; i < visits.Count; ++i )
 			Assert.NotEqual( visits[ i - 2 ], visits[ i ] );
