@@ -12,7 +12,7 @@ public class PlayerSniper_Stealth : MonoBehaviour
 	/// -1 when still, 0 at the notice speed, up to 1 at twice it; keeping still lowers suspicion.
 	/// </summary>
 	public float NoticeValue
-	{ get { return Mathf.Clamp( rigidbody.velocity.magnitude / m_noticeSpeed - 1.0f, -1.0f, 1.0f ); } }
+	{ get { return Mathf.Clamp( ActivityValue - 1.0f, -1.0f, 1.0f ); } }
 
 	public float ActivityValue
 	{ get { return rigidbody.velocity.magnitude / m_noticeSpeed; } }
