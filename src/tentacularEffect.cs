@@ -12,9 +12,8 @@ public class tentacularEffect : MonoBehaviour {
 	private Vector3[] tentacle_shape;
 
 	void Start () {
-		foreach(Transform child in transform) {
-			// Destroys the Transform component, not the child GameObject.
-			DestroyImmediate(child);			
+		for(int i = transform.childCount - 1; i >= 0; --i) {
+			DestroyImmediate(transform.GetChild(i).gameObject);
 		}
 		
 		TentacleInit();

@@ -97,8 +97,11 @@ public class EffectTests : Level
 	public void TentaclesAreTenWavingLinesFromTheObject()
 	{
 		GameObject go = Make( "tentacles", null, 0, 10, 0 );
+		// A child that the object holds at play start gives way to the ten tentacles.
+		Make( "old", go.transform );
 		go.AddComponent< tentacularEffect >();
 		Host.Step( 0.1f );
+		Assert.Equal( 10, go.transform.childCount );
 		List< LineRenderer > tentacles = Children< LineRenderer >( go.transform );
 		Assert.Equal( 10, tentacles.Count );
 		Vector3 tip = tentacles[ 3 ].positions[ 9 ];

@@ -227,6 +227,9 @@ namespace UnityEngine
 			return null;
 		}
 
+		public Transform GetChild( int index )
+		{ return m_children[ index ]; }
+
 		public IEnumerator GetEnumerator()
 		{ return m_children.ToArray().GetEnumerator(); }
 	}
