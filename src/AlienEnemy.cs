@@ -446,9 +446,8 @@ public class AlienEnemy : MonoBehaviour {
 	}
 	
 	private void PatrolInitialize() {
-		// If no object has the tag, FindWithTag returns null and GetComponent throws here, before
-		// the null check.
-		m_nodeSystem = GameObject.FindWithTag("Nodesys").GetComponent<NodeSystem>();
+		GameObject nodeSystem = GameObject.FindWithTag("Nodesys");
+		m_nodeSystem = nodeSystem ? nodeSystem.GetComponent<NodeSystem>() : null;
 		if (m_nodeSystem == null) {
 			Debug.LogError("Cannot run patrol sequence without node system");
 		}
