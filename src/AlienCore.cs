@@ -5,20 +5,21 @@ public class AlienCore : MonoBehaviour {
 	public	float	m_power = 10.0f;
 	
 	/// <summary>
-	/// Setting true the first time dims the tint alpha and shrinks the core to 30%; repeated sets
-	/// do nothing more.
+	/// Setting true dims the tint alpha and shrinks the core to 30%; setting false restores them;
+	/// repeated sets do nothing more.
 	/// </summary>
 	public bool Shot {
 		get {
 			return m_shot;
 		}
 		set {
-			if (value && !m_shot) {
+			if (value != m_shot) {
+				float scale = value ? 0.3f : 1.0f / 0.3f;
 				Color tc = renderer.material.GetColor("_TintColor");
-				tc.a *= 0.3f;
+				tc.a *= scale;
 				renderer.material.SetColor("_TintColor",tc);
 				
-				transform.localScale *= 0.3f;
+				transform.localScale *= scale;
 			}
 			m_shot = value;
 		}
