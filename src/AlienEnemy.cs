@@ -106,7 +106,7 @@ public class AlienEnemy : MonoBehaviour {
 		
 		// Suspicion 1 starts tracking the target, 2 starts firing; each cannon fires on roughly
 		// 20% of frames.
-		if (m_thinkTarget != -1 && m_thinkSuspicion >= 2.0f) {
+		if (m_thinkTarget != NO_TARGET && m_thinkSuspicion >= 2.0f) {
 			for (int i = 0; i < m_cannons.Count; ++i) {
 				if (Random.value > 0.8f) {
 					m_cannons[i].GetComponent<enemyCannon>().Fire();
@@ -169,8 +169,8 @@ public class AlienEnemy : MonoBehaviour {
 		if (m_health <= 0.0f && !m_performedDeath) {
 			GameObject goDestroyEffect = (GameObject) Instantiate(m_destroyEffect,m_headTransform.position,Quaternion.identity);
 			Destroy(goDestroyEffect,5.0f);
-			foreach (GameObject m_cannon_i in m_cannons) {
-				Destroy(m_cannon_i,0.3f);
+			foreach (GameObject cannon_i in m_cannons) {
+				Destroy(cannon_i,0.3f);
 			}
 			Destroy(gameObject,0.3f);
 			st_enemyKilled = true;
@@ -206,7 +206,7 @@ public class AlienEnemy : MonoBehaviour {
 	private void WeaponsUpdate() {
 		Quaternion headQuat = m_headTransform.rotation * Quaternion.Euler(-90.0f,0.0f,90.0f);
 		Vector3 targetPos = Vector3.zero;
-		if (m_thinkTarget != -1) {
+		if (m_thinkTarget != NO_TARGET) {
 			targetPos = m_targets[m_thinkTarget].lastSeenPosition;
 			// Leads the target by its last velocity times distance / 100, e.g. 50 units away and
 			// moving at 4 leads it by 2 units.
@@ -215,7 +215,7 @@ public class AlienEnemy : MonoBehaviour {
 		}
 		if (m_cannons.Count >= 1) {
 			m_cannons[0].transform.position = m_headTransform.position + headQuat * Vector3.left * 3.3f;
-			if (m_thinkTarget != -1 && m_thinkSuspicion >= 1.0f) {
+			if (m_thinkTarget != NO_TARGET && m_thinkSuspicion >= 1.0f) {
 				m_cannons[0].transform.rotation = Quaternion.FromToRotation(Vector3.forward,targetPos - m_cannons[0].transform.position);
 			} else {
 				m_cannons[0].transform.rotation = headQuat;
@@ -223,7 +223,7 @@ public class AlienEnemy : MonoBehaviour {
 		}
 		if (m_cannons.Count >= 2) {
 			m_cannons[1].transform.position = m_headTransform.position + headQuat * Vector3.right * 3.3f;
-			if (m_thinkTarget != -1 && m_thinkSuspicion >= 1.0f) {
+			if (m_thinkTarget != NO_TARGET && m_thinkSuspicion >= 1.0f) {
 				m_cannons[1].transform.rotation = Quaternion.FromToRotation(Vector3.forward,targetPos - m_cannons[1].transform.position);
 			} else {
 				m_cannons[1].transform.rotation = headQuat;
@@ -251,7 +251,7 @@ public class AlienEnemy : MonoBehaviour {
 			thinkTarget.lastSeenVelocity = Vector3.zero;
 			m_targets.Add(thinkTarget);
 		}
-		m_thinkTarget = -1;
+		m_thinkTarget = NO_TARGET;
 	}
 	
 	private void TargetsUpdate() {
@@ -262,11 +262,11 @@ public class AlienEnemy : MonoBehaviour {
 		// is building suspicion.
 		if (m_thinkSuspicion <= 0.5f || m_thinkSuspicion >= 2.0f) {
 			float maxSuspicion = -1.0f;
-			m_thinkTarget = -1;
+			m_thinkTarget = NO_TARGET;
 			for (int i = 0; i < m_targets.Count; ++i) {
 				// The distance term lies in (0,1], so closer players win only slightly; a target
 				// with zero suspicion scores 0.
-				float thinkSuspicion = 1.0f / ((m_headTransform.transform.position - m_targets[i].target.position).magnitude + 1);
+				float thinkSuspicion = 1.0f / ((m_headTransform.position - m_targets[i].target.position).magnitude + 1);
 				thinkSuspicion = (thinkSuspicion + 1.0f) * m_targets[i].suspicion;
 				if (thinkSuspicion > maxSuspicion) {
 					m_thinkTarget = i;
@@ -290,8 +290,7 @@ public class AlienEnemy : MonoBehaviour {
 				// Once suspicious, the enemy checks visibility against the player's eye rather
 				// than the body centre.
 				if (target_i.suspicion > 1.0f) {
-					Ray playerEye = (movement_i.EyeRay);
-					direction_i = playerEye.origin - m_headTransform.position;
+					direction_i = movement_i.EyeRay.origin - m_headTransform.position;
 				}
 				bool playerVisible = false;
 				// Tries three rays from the top of the player down to 90% of their height; any
@@ -370,7 +369,7 @@ public class AlienEnemy : MonoBehaviour {
 			
 			m_targets[i] = target_i;
 		}
-		if (m_thinkTarget != -1) {
+		if (m_thinkTarget != NO_TARGET) {
 			float lastSuspicion = m_thinkSuspicion;
 			m_thinkSuspicion = m_targets[m_thinkTarget].suspicion;
 			// The alert plays once on crossing 1 and once on crossing 2. When there is no target,
@@ -431,7 +430,7 @@ public class AlienEnemy : MonoBehaviour {
 		m_headTransform.localRotation = m_headTransformReference * Quaternion.Euler(-m_searchAngle.y,0.0f,-m_searchAngle.x);
 	}
 	private void LookAtTarget() {
-		if (m_thinkTarget != -1) {
+		if (m_thinkTarget != NO_TARGET) {
 			Quaternion searchQuat = Quaternion.FromToRotation(Vector3.forward,m_targets[m_thinkTarget].lastSeenPosition - m_headTransform.position);
 			Vector3 searchAngle = searchQuat.eulerAngles;
 			m_headTransform.localRotation = m_headTransformReference * Quaternion.Euler(
@@ -481,8 +480,8 @@ public class AlienEnemy : MonoBehaviour {
 		
 		Vector3 deltaPosition = m_nextNode.GetPathPosition() - transform.position;
 		transform.position += deltaPosition.normalized * Mathf.Min(deltaPosition.magnitude,7.0f * Time.deltaTime);
-		// 57.29578 converts radians to degrees; this is a yaw only.
-		transform.rotation = Quaternion.Euler(0.0f,57.29578f * Mathf.Atan2(deltaPosition.x,deltaPosition.z),0.0f);
+		// Faces the next node by yaw only.
+		transform.rotation = Quaternion.Euler(0.0f,Mathf.Rad2Deg * Mathf.Atan2(deltaPosition.x,deltaPosition.z),0.0f);
 		
 		bool nextNodeFound = false;
 		if (deltaPosition.magnitude < 1.0f) {

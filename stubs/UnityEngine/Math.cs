@@ -209,7 +209,7 @@ namespace UnityEngine
 	{
 		public const float PI = (float) Math.PI;
 		public const float Deg2Rad = PI / 180.0f;
-		internal const float Rad2Deg = 180.0f / PI;
+		public const float Rad2Deg = (float) ( 180.0 / Math.PI );
 
 		public static float Sign( float f ) { return f >= 0.0f ? 1.0f : -1.0f; }
 		public static float Abs( float f ) { return Math.Abs( f ); }
