@@ -65,7 +65,7 @@ public class loadScreen : MonoBehaviour
 		// Detached before DontDestroyOnLoad, because that call only keeps root objects alive
 		// across loads.
 		transform.parent = null;
-		DontDestroyOnLoad( transform.gameObject );
+		DontDestroyOnLoad( gameObject );
 	}
 
 	void LateUpdate()
@@ -80,12 +80,12 @@ public class loadScreen : MonoBehaviour
 
 		// Scale relative to a 60-degree field of view, so the overlay fills the same screen area
 		// at any camera FOV.
-		float defaultSize = Mathf.Tan( ( m_camera.camera.fieldOfView * 0.5f ) * Mathf.Deg2Rad ) / Mathf.Tan( 60.0f * 0.5f * Mathf.Deg2Rad );
+		float defaultSize = Mathf.Tan( ( m_camera.fieldOfView * 0.5f ) * Mathf.Deg2Rad ) / Mathf.Tan( 60.0f * 0.5f * Mathf.Deg2Rad );
 
 		transform.parent = null;
 		transform.rotation = m_camera.transform.rotation;
 		// Placed just in front of the camera, 0.9 units along its view axis.
-		transform.position = m_camera.transform.position + transform.rotation * new Vector3( 0.0f, -0.0f, 0.90f );
+		transform.position = m_camera.transform.position + transform.rotation * new Vector3( 0.0f, 0.0f, 0.90f );
 		transform.localScale = Vector3.one * defaultSize * 0.4f;
 
 		if( !m_fadeOut )
