@@ -64,14 +64,13 @@ public class NodeSystem : MonoBehaviour
 	public float EnemyNodeWeight
 	{ get { return m_enemyMaxWeight; } }
 
-	public List< NodeBase > ConvertList< NodeType >( List< NodeType > t_nodeList )
+	public List< NodeBase > ConvertList< T >( List< T > t_nodeList )
 	{
 		List< NodeBase > returnList = new List< NodeBase >();
 
-		foreach( NodeType node in t_nodeList )
+		foreach( T node in t_nodeList )
 		{
-			NodeBase nb = node as NodeBase;
-			returnList.Add( nb );
+			returnList.Add( node as NodeBase );
 		}
 
 		return returnList;
@@ -85,7 +84,7 @@ public class NodeSystem : MonoBehaviour
 		float w = Random.Range( 0.0f, n_maxWeight );
 		int i = 0;
 		// Stops at the last index so a random value at the total weight still yields a valid node.
-		for( int S = n_nodeList.Count - 1; i < S && w > n_nodeList[i].GetWeight(); w -= n_nodeList[i].GetWeight(), ++i );
+		for( int last = n_nodeList.Count - 1; i < last && w > n_nodeList[i].GetWeight(); w -= n_nodeList[i].GetWeight(), ++i );
 		return n_nodeList[i];
 	}
 }

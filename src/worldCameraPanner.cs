@@ -109,13 +109,13 @@ public class worldCameraPanner : MonoBehaviour
 				// end.
 				float w = Random.Range( 0.0f, m_citySys.WalkerWeight );
 				int i = 0;
-				for( int S = m_citySys.WalkerNodes.Count - 1; i < S && w > m_citySys.WalkerNodes[i].GetWeight(); w -= m_citySys.WalkerNodes[i].GetWeight(), ++i );
+				for( int last = m_citySys.WalkerNodes.Count - 1; i < last && w > m_citySys.WalkerNodes[i].GetWeight(); w -= m_citySys.WalkerNodes[i].GetWeight(), ++i );
 				m_nodeFrom = m_citySys.WalkerNodes[i];
 				// Second weighted pick among the chosen node's links, using that node's summed
 				// link weight.
 				w = Random.Range( 0.0f, m_nodeFrom.GetMaxWeight() );
 				i = 0;
-				for( int S = m_nodeFrom.GetLinks().Count - 1; i < S && w > m_nodeFrom.GetLinks()[i].GetWeight(); w -= m_nodeFrom.GetLinks()[i].GetWeight(), ++i );
+				for( int last = m_nodeFrom.GetLinks().Count - 1; i < last && w > m_nodeFrom.GetLinks()[i].GetWeight(); w -= m_nodeFrom.GetLinks()[i].GetWeight(), ++i );
 				// Cast assumes every link of a walker node is a cityWalkerNode.
 				m_nodeTo = (cityWalkerNode) m_nodeFrom.GetLinks()[i];
 				m_randomState = Random.Range( 0, 4 );
