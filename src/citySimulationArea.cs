@@ -12,13 +12,13 @@ public class citySimulationArea : MonoBehaviour
 		Gizmos.color = new Color( 0.0f, 0.2f, 1.0f, 0.75f );
 		Vector2 cen = m_simulationArea.center;
 		// Drawn 145 units tall, centred at height zero.
-		Gizmos.DrawWireCube( new Vector3( cen.x, 0.0f, m_simulationArea.center.y ), new Vector3( m_simulationArea.size.x, 145.0f, m_simulationArea.size.y ) );
+		Gizmos.DrawWireCube( new Vector3( cen.x, 0.0f, cen.y ), new Vector3( m_simulationArea.size.x, 145.0f, m_simulationArea.size.y ) );
 	}
 	
 	void OnDrawGizmosSelected()
 	{
 		Gizmos.color = new Color( 0.0f, 0.2f, 1.0f, 0.2f );
 		Vector2 cen = m_simulationArea.center;
-		Gizmos.DrawCube( new Vector3( cen.x, 0.0f, m_simulationArea.center.y ), new Vector3( m_simulationArea.size.x, 145.0f, m_simulationArea.size.y ) );
+		Gizmos.DrawCube( new Vector3( cen.x, 0.0f, cen.y ), new Vector3( m_simulationArea.size.x, 145.0f, m_simulationArea.size.y ) );
 	}
 }

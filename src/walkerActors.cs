@@ -126,9 +126,9 @@ public class walkerActors : MonoBehaviour {
 		// visual; indexes match up to Count-2.
 		for(int i=0; i < m_walkers.Count-1; i++){
 			if(m_walkerObjects[i].GetInstanceID() == n_go.GetInstanceID()){
-				walker_t t_go = m_walkers[i];
-				t_go.dead = true;
-				m_walkers[i] = t_go;
+				walker_t t_actor = m_walkers[i];
+				t_actor.dead = true;
+				m_walkers[i] = t_actor;
 				return;
 			}
 		}
@@ -318,9 +318,9 @@ public class walkerActors : MonoBehaviour {
 								// moved, so the walker takes the full push.
 								if(j < m_walkers.Count-1) {
 									t_actor.position = t_actor.position - vOffset;
-									walker_t t_tag = m_walkers[j];
-									t_tag.position = t_tag.position + vOffset;
-									m_walkers[j] = t_tag;
+									walker_t t_other = m_walkers[j];
+									t_other.position = t_other.position + vOffset;
+									m_walkers[j] = t_other;
 								} else {
 									t_actor.position = t_actor.position - vOffset * 2f;
 								}
@@ -334,10 +334,7 @@ public class walkerActors : MonoBehaviour {
 			t_actor.velocity.y = 0f;
 
 			//Accelerate
-			Vector3 t_position;
-			t_position = t_actor.position;
-			t_position += t_actor.velocity * Time.deltaTime;
-			t_actor.position = t_position;
+			t_actor.position += t_actor.velocity * Time.deltaTime;
 
 			m_walkers[i] = t_actor;
 		}
